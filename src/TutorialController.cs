@@ -101,6 +101,7 @@ public class TutorialController : MonoBehaviour {
             tutCards[0].AddComponent(typeof(DraggableTut));
             tutCards[0].GetComponent<DraggableTut>().tutController = gameObject;
             tutCards[0].GetComponent<Image>().color = Color.white;
+            numDropped = 0;
 
 
 
@@ -237,8 +238,8 @@ public class TutorialController : MonoBehaviour {
 
 
     public void dropCard(){
-        // numDropped starts at -1, so the first drop enables tutCards[0]; cards 0 to 3 are the
-        // only ones handled.
+        // OnHit sets numDropped to 0 with tutCards[0], so each drop enables the next card; cards 0
+        // to 3 are the only ones handled.
         numDropped++;
         Debug.Log(numDropped);
         if (tutStep > 5 && numDropped < 4){

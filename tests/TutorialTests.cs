@@ -68,6 +68,8 @@ public class TutorialTests {
             scene.Run("drag tutCards" + k + " hitzone1");
         }
         Assert.Equal(4, scene.objects["hitzone1"].transform.childCount);
+        scene = Play(2, "drag card field", "drag card plPanel", "click tutNextButton2", "click tutNextButton2", "click button2", "drag tutCards0 hitzone1");
+        Assert.Equal(Color.white, Get<Image>(scene, "tutCards1").color);
     }
 
     [Fact]
