@@ -113,8 +113,7 @@ public class TutorialController : MonoBehaviour {
         hitzone2.SetActive(true);
         hittext.SetActive(true);
 
-        int run  = 2;
-        advanceRunners(run);
+        advanceRunners(2);
         updateBaseImage();
         next.SetActive(true);
 
